@@ -51,6 +51,8 @@ namespace Sage.Business.CRE.Tests
             Assert.True(Service.CompanyAndFolderExistsInCompanySelector("Acme", a1));
             Assert.False(Service.CompanyAndFolderExistsInCompanySelector("Beta", a1));
             Assert.Equal(a1, Service.DataFolderPathForCompany("Acme"));
+            Assert.Equal(new[] { a1 }, Service.DataFolderPathsForCompany("Acme").Cast<string>());
+            Assert.Empty(Service.DataFolderPathsForCompany("Zeta"));
             Assert.False(Service.CompanyHasMultipleDataFolders("Acme"));
 
             Service.AddCompanyAndPath("Acme", a2, "", 0);
